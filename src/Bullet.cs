@@ -30,7 +30,7 @@ public class Bullet : MonoBehaviour
 			// In single play the skin comes from PlayerData.selectedSkin. Otherwise it is matched
 			// against the spawned object's name, including the "(Clone)" suffix Unity adds on
 			// Instantiate.
-			if(GameEngine.Mode == GameEngine.GameMode.singleplay)
+			if(GameEngine.Mode == GameEngine.GameMode.Solo)
 			{
 				if(PlayerData.selectedSkin == 10)
 				{
@@ -891,7 +891,7 @@ public class Bullet : MonoBehaviour
 		
 		if(p.bDominic)													// 도미닉 액션 - 타격대상 몬스터의 체력이 나의 체력보다 높은 경우 데미지 +20%
 		{
-			if(GameEngine.Mode == GameEngine.GameMode.singleplay)
+			if(GameEngine.Mode == GameEngine.GameMode.Solo)
 			{
 				// In single play the comparison is against GameEngine.Enemy's HPMax. In PVP it is
 				// against the opposing player.
@@ -902,14 +902,14 @@ public class Bullet : MonoBehaviour
 			}
 			else if(GameEngine.Mode == GameEngine.GameMode.PVP)				// PVP 상태인 경우
 			{
-				if(p == GameEngine.Player_1)								// 아이템 소지자가 플레이어 1인 경우
+				if(p.gameObject == GameEngine.Player_1)								// 아이템 소지자가 플레이어 1인 경우
 				{
 					if(GameEngine.Player_2.GetComponent<Player>().HPMax > p.HPMax)
 					{
 						Damage = (int)(Damage * 1.2f);
 					}
 				}
-				else if(p == GameEngine.Player_2)
+				else if(p.gameObject == GameEngine.Player_2)
 				{
 					if(GameEngine.Player_1.GetComponent<Player>().HPMax > p.HPMax)
 					{

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Keeps the stack of open panels. It is static, so it outlives a scene load: after a restart's
+/// reload, SoloGameStart and PVPGameStart pop the panel that was on top when restart was chosen.
+/// </summary>
+public class UIManager : MonoBehaviour
+{
+    public static UIManager uiManager;
+    public static List<GameObject> loadedObjects = new List<GameObject>();
+
+    public GameObject Victory_Panel;
+    public GameObject Victory_ButtonPanel;
+    public GameObject Victory_Reward;
+    public GameObject Defeat_Panel;
+
+    public UILabel[] SoloModeShopLabels;
+
+    void Awake()
+    {
+        uiManager = this;
+    }
+
+    public void OpenPanel(GameObject panel)                 //패널 열기
+    {
+        panel.SetActive(true);
+        loadedObjects.Add(panel);
+    }
+
+    public void ClosePanel()                                //맨 위 패널 닫기
+    {
+        loadedObjects[loadedObjects.Count - 1].SetActive(false);
+        loadedObjects.RemoveAt(loadedObjects.Count - 1);
+    }
+}
