@@ -73,17 +73,28 @@ public static class Game
     }
 
     /// <summary>The first active object with that name whose ancestors hold the path's earlier names, in order.</summary>
-    public static GameObject Find(string path)
+    public static GameObject Find(string path) => Host.objects.FirstOrDefault(o => o.activeInHierarchy && Matches(o, path));
+
+    static bool Matches(GameObject go, string path)
     {
         string[] names = path.Split('/');
-        foreach (var go in Host.objects.Where(o => o.name == names[^1] && o.activeInHierarchy))
+        if (go.name != names[^1]) return false;
+        int i = names.Length - 2;
+        for (Transform t = go.transform.parent; t is not null && i >= 0; t = t.parent)
+            if (t.name == names[i]) i--;
+        return i < 0;
+    }
+
+    /// <summary>The label's name, behind as many ancestors' names as it takes to tell it from the other shown labels.</summary>
+    static string PathOf(GameObject go, Dictionary<GameObject, bool> now)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t is not null; t = t.parent)
         {
-            int i = names.Length - 2;
-            for (Transform t = go.transform.parent; t != null && i >= 0; t = t.parent)
-                if (t.name == names[i]) i--;
-            if (i < 0) return go;
+            if (!now.Keys.Any(o => now[o] && o != go && o.GetComponent<UILabel>() != null && Matches(o, path))) break;
+            path = t.name + "/" + path;
         }
-        return null;
+        return path;
     }
 
     static string Changes()
@@ -102,8 +113,7 @@ public static class Game
         {
             if (texts.TryGetValue(label, out string old) && old == label.text) continue;
             texts[label] = label.text;
-            bool repeated = Host.objects.Count(o => o.name == label.name && o.activeInHierarchy && o.GetComponent<UILabel>() != null) > 1;
-            output.AppendLine((repeated && label.transform.parent is not null ? label.transform.parent.name + "/" : "") + label.name + ": " + label.text);
+            output.AppendLine(PathOf(label.gameObject, now) + ": " + label.text);
         }
         foreach (var gone in texts.Keys.Where(l => l == null).ToList()) texts.Remove(gone);
         return output.ToString();

@@ -118,6 +118,24 @@ public static class Scenes
         Button("btn_Close", ge.SelectModePanel, ui.ClosePanel);
         Button("btn_Play", lobby, () => ui.OpenPanel(ge.SelectModePanel));
 
+        // The skin shop.
+        ui.txt_Gold = Label("txt_PlayerGold", lobby);
+        var skinShop = Obj("SkinShopPanel", null, false);
+        Button("btn_Shop", lobby, () => ui.OpenPanel(skinShop));
+        Button("btn_Close", skinShop, ui.ClosePanel);
+        for (int n = 1; n <= 13; n++)
+        {
+            var entry = Obj("Skin_" + n, skinShop);
+            var sm = entry.AddComponent<ShopManager>();
+            sm.skinNum = n - 1;
+            sm.txt_Name = Label("txt_Name", entry);
+            sm.txt_Price = Label("txt_Price", entry);
+            sm.txt_Description = Label("txt_Description", entry, "Skin " + n);
+            sm.buyButton = Button("btn_Buy", entry, sm.Buy).GetComponent<UIButton>();
+            sm.selectButton = Button("btn_Select", entry, sm.SelectSkin).GetComponent<UIButton>();
+            sm.selectedeButton = Obj("Selected", entry);
+        }
+
         // The fight's interface.
         ge.Player_1_UI = SkillUI(1);
         ge.Player_2_UI = SkillUI(2);
@@ -223,7 +241,7 @@ public static class Scenes
         rp.SelectSkin = Obj("SelectSkin", panel, false);
         var skins = Obj("SkinList", rp.SelectSkin);
         rp.SkinList = Enumerable.Range(1, 13).Select(k => Obj("Ezreal_" + k, skins, false)).ToArray();
-        rp.PrevArrow = Button("PrevArrow", rp.SelectSkin, rp.SkinPrev);
+        rp.PrevArrow = Button("PrevArrow", rp.SelectSkin, rp.SkinPrev, false);
         rp.NextArrow = Button("NextArrow", rp.SelectSkin, rp.SkinNext);
         return panel;
     }

@@ -16,10 +16,16 @@ public class UIManager : MonoBehaviour
     public GameObject Defeat_Panel;
 
     public UILabel[] SoloModeShopLabels;
+    public UILabel txt_Gold;                                //보유 골드
 
     void Awake()
     {
         uiManager = this;
+    }
+
+    void Update()
+    {
+        txt_Gold.text = PlayerData.Gold.ToString();
     }
 
     public void OpenPanel(GameObject panel)                 //패널 열기

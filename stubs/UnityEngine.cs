@@ -159,6 +159,7 @@ namespace UnityEngine
             foreach (var comp in components)
             {
                 var cc = comp.CloneFor(copy);
+                copy.components.Add(cc);
                 map[comp] = cc;
                 if (cc is Transform t) copy.transform = t;
             }
