@@ -22,7 +22,7 @@ public abstract class GameTest : IDisposable
         Console.SetOut(printed);
         // A new program run starts with fresh statics.
         GameEngine.bRestart = false;
-        GameEngine.Creature = null;
+        GameEngine.Creature = GameEngine.Player_1 = GameEngine.Player_2 = GameEngine.Enemy = null;
         UIManager.loadedObjects.Clear();
         UnityEngine.Random.rng = new System.Random(1);
     }
