@@ -111,7 +111,7 @@ public static class Game
         shown = now;
         foreach (var label in now.Keys.Where(o => now[o]).Select(o => o.GetComponent<UILabel>()).Where(l => l != null))
         {
-            if (texts.TryGetValue(label, out string old) && old == label.text) continue;
+            if (texts.TryGetValue(label, out string old) ? old == label.text : label.text == "") continue;
             texts[label] = label.text;
             output.AppendLine(PathOf(label.gameObject, now) + ": " + label.text);
         }

@@ -96,7 +96,7 @@ public static class Scenes
         var lobby = Obj("Lobby");
         ge.BattleScore = Label("BattleScore", lobby);
         ge.TierIcon = Obj("TierIcon", lobby).AddComponent<UISprite>();
-        ge.Skip = Obj("Skip", lobby);
+        ge.Skip = Button("Skip", lobby, ge.CheckSkip);
         ge.SkipText = Label("SkipText", ge.Skip);
         ge.SkipCheck = Obj("SkipCheck", ge.Skip);
         var quests = Obj("QuestGrid", lobby);
@@ -139,8 +139,16 @@ public static class Scenes
         // The fight's interface.
         ge.Player_1_UI = SkillUI(1);
         ge.Player_2_UI = SkillUI(2);
-        ge.Solo_PauseButton = Obj("Solo_PauseButton", null, false);
-        ge.PVP_PauseButton = Obj("PVP_PauseButton", null, false);
+        ge.Solo_PauseButton = Button("Solo_PauseButton", null, ui.Pause, false);
+        ge.PVP_PauseButton = Button("PVP_PauseButton", null, ui.Pause, false);
+        ui.Pause_Panel = Obj("Pause_Panel", null, false);
+        Button("btn_Resume", ui.Pause_Panel, ui.Resume);
+        ui.GameOver_Panel = Obj("GameOver_Panel", null, false);
+        foreach (var panel in new[] { ui.Pause_Panel, ui.GameOver_Panel })
+        {
+            Button("btn_Restart", panel, ge.RestartGame);
+            Button("btn_Exit", panel, ge.ExitGame);
+        }
 
         // The PVP shop.
         ge.BuyPanel = Obj("BuyPanel", null, false);
@@ -152,25 +160,36 @@ public static class Scenes
         var shop = ge.BuyPanel_Solo.AddComponent<SoloModeShop>();
         Button("btn_Start", ge.BuyPanel_Solo, shop.StartGame);
         shop.Btn_AD = Button("Btn_AD", ge.BuyPanel_Solo, () => { }).GetComponent<UIButton>();
+        foreach (string upgrade in new[] { "btn_AttackUpgrade", "btn_DefenceUpgrade", "btn_HPUpgrade" })
+        {
+            var button = Button(upgrade, ge.BuyPanel_Solo, () => { });
+            button.AddComponent<CheckBonusUpgrade>().txt_price = Label("txt_price", button);
+        }
         var enemies = Obj("EnemyList", ge.BuyPanel_Solo);
         ge.ReadyPanel_EnemyEzreals = Enumerable.Range(1, 13).Select(n => Obj("Enemy_" + n, enemies, false)).ToArray();
         ui.SoloModeShopLabels = new[] { Label("txt_Stage", ge.BuyPanel_Solo), Label("txt_Gold", ge.BuyPanel_Solo), Label("txt_ADReward", ge.BuyPanel_Solo) };
 
         // The result panels.
-        ui.Victory_Panel = Obj("Victory_Panel", null, false);
-        Panel<TweenAlpha>(ui.Victory_Panel);
-        ui.Victory_Panel.AddComponent<TweenPosition>();
+        ui.Victory_Panel = ResultPanel("Victory_Panel");
         ui.Victory_ButtonPanel = Obj("Victory_ButtonPanel", ui.Victory_Panel);
-        Panel<TweenAlpha>(ui.Victory_ButtonPanel);
+        Panel<TweenAlpha>(ui.Victory_ButtonPanel).duration = 0.5f;
         Button("btn_Next", ui.Victory_ButtonPanel, ge.NextStage);
         ui.Victory_Reward = Obj("Victory_Reward", ui.Victory_Panel);
-        ui.Victory_Reward.AddComponent<TweenScale>();
-        ui.Defeat_Panel = Obj("Defeat_Panel", null, false);
-        Panel<TweenAlpha>(ui.Defeat_Panel);
-        ui.Defeat_Panel.AddComponent<TweenPosition>();
+        ui.Victory_Reward.AddComponent<TweenScale>().from = new Vector3(1, 0, 1);
+        ui.Defeat_Panel = ResultPanel("Defeat_Panel");
         Button("btn_Continue", ui.Defeat_Panel, ge.ContinueGame);
         Button("btn_Restart", ui.Defeat_Panel, ge.RestartGame);
         Button("btn_Exit", ui.Defeat_Panel, ge.ExitGame);
+    }
+
+    /// <summary>A panel that fades in and rises into place when shown.</summary>
+    static GameObject ResultPanel(string name)
+    {
+        var panel = Obj(name, null, false);
+        Panel<TweenAlpha>(panel).duration = 0.5f;
+        var rise = panel.AddComponent<TweenPosition>();
+        (rise.from, rise.duration) = (new Vector3(0, -50, 0), 0.5f);
+        return panel;
     }
 
     static GameObject SkillUI(int n)

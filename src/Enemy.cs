@@ -46,8 +46,17 @@ public class Enemy : Player
         }
     }
 
+    /// <summary>
+    /// The kill is counted and saved, the stage is cleared and the victory panel shows.
+    /// </summary>
     protected override void Dead()
     {
         gameObject.SetActive(false);
+
+        PlayerData.TotalKill++;
+        PlayerPrefs.SetInt("TotalKill", PlayerData.TotalKill);
+
+        GameEngine.engine.StageClear();
+        UIManager.uiManager.OpenPanel(UIManager.uiManager.Victory_Panel);
     }
 }

@@ -228,6 +228,13 @@ public class GameEngine : MonoBehaviour
 
         engine.QuestGrid.enabled = true;
     }
+    public void CheckSkip()
+    {
+        PlayerData.bCheckSkip = 1 - PlayerData.bCheckSkip;
+        PlayerPrefs.SetInt("bCheckSkip", PlayerData.bCheckSkip);
+        SetSkipText();
+    }
+
     public void CheckBattleScore()
     {
         // When TotalDead is 0, this float division gives Infinity or NaN. The next statement

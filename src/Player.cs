@@ -97,10 +97,24 @@ public class Player : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// In Solo the death is counted and saved and the defeat panel shows; in PVP the match ends.
+    /// </summary>
     protected virtual void Dead()
     {
         gameObject.SetActive(false);
         GameEngine.engine.GameOver();
+
+        if (GameEngine.Mode == GameEngine.GameMode.Solo)
+        {
+            PlayerData.TotalDead++;
+            PlayerPrefs.SetInt("TotalDead", PlayerData.TotalDead);
+            UIManager.uiManager.OpenPanel(UIManager.uiManager.Defeat_Panel);
+        }
+        else
+        {
+            UIManager.uiManager.OpenPanel(UIManager.uiManager.GameOver_Panel);
+        }
     }
 
     /// <summary>

@@ -14,6 +14,8 @@ public class UIManager : MonoBehaviour
     public GameObject Victory_ButtonPanel;
     public GameObject Victory_Reward;
     public GameObject Defeat_Panel;
+    public GameObject GameOver_Panel;                       //PVP 종료
+    public GameObject Pause_Panel;                          //일시정지
 
     public UILabel[] SoloModeShopLabels;
     public UILabel txt_Gold;                                //보유 골드
@@ -38,5 +40,20 @@ public class UIManager : MonoBehaviour
     {
         loadedObjects[loadedObjects.Count - 1].SetActive(false);
         loadedObjects.RemoveAt(loadedObjects.Count - 1);
+    }
+
+    /// <summary>
+    /// GameEngine.Update stops time while bPause is raised.
+    /// </summary>
+    public void Pause()                                     //일시정지
+    {
+        GameEngine.bPause = true;
+        OpenPanel(Pause_Panel);
+    }
+
+    public void Resume()                                    //계속하기
+    {
+        GameEngine.bPause = false;
+        ClosePanel();
     }
 }
