@@ -101,12 +101,12 @@ public static class Game
     {
         var output = new System.Text.StringBuilder();
         var now = Host.objects.ToDictionary(o => o, o => o.activeInHierarchy);
+        bool Changed(GameObject go) => (shown.TryGetValue(go, out bool was) && was) != (now.TryGetValue(go, out bool isOn) && isOn);
         foreach (var go in shown.Keys.Union(now.Keys).ToList())
         {
-            bool was = shown.TryGetValue(go, out bool b) && b, isOn = now.TryGetValue(go, out bool c) && c;
             Transform parent = go.transform.parent;
-            bool parentChanged = parent is not null && (shown.TryGetValue(parent.gameObject, out bool pb) && pb) != (now.TryGetValue(parent.gameObject, out bool pc) && pc);
-            if (was != isOn && !parentChanged) output.AppendLine((isOn ? "shown: " : "hidden: ") + go.name);
+            if (Changed(go) && !(parent is not null && Changed(parent.gameObject)))
+                output.AppendLine((now.TryGetValue(go, out bool isOn) && isOn ? "shown: " : "hidden: ") + go.name);
         }
         shown = now;
         foreach (var label in now.Keys.Where(o => now[o]).Select(o => o.GetComponent<UILabel>()).Where(l => l != null))

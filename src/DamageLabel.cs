@@ -40,8 +40,7 @@ public class DamageLabel : MonoBehaviour
                 label.color = new Color(1, 1, 1);
         }
 
-        StopCoroutine("Hide");
-        StartCoroutine("Hide");
+        StartCoroutine(Hide());
     }
 
     IEnumerator Hide()

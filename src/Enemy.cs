@@ -29,7 +29,7 @@ public class Enemy : Player
 
     void Update()
     {
-        if (!GameEngine.bGameStart || GameEngine.Player_1 == null)
+        if (!GameEngine.bGameStart)
             return;
 
         float target = GameEngine.Player_1.transform.position.x;

@@ -6,20 +6,12 @@ public class FightTests : GameTest
 {
     Player p1, p2;
 
-    /// <summary>A PVP match from the lobby, both sides ready with no items; the creature is sent off the board.</summary>
     void PVP(params string[] saved)
     {
         Start(saved);
-        Tap("btn_Play");
-        Tap("btn_PVP");
-        for (int i = 0; i < 2; i++)
-        {
-            Tap("Player_1_Panel/btn_Ready_Player_1");
-            Tap("Player_2_Panel/btn_Ready_Player_2");
-        }
+        EnterPVP();
         p1 = GameEngine.Player_1.GetComponent<Player>();
         p2 = GameEngine.Player_2.GetComponent<Player>();
-        GameEngine.Creature.SetActive(false);
     }
 
     /// <summary>Player 1's Q, and the HP player 2 lost to it.</summary>
@@ -35,9 +27,7 @@ public class FightTests : GameTest
     void Solo()
     {
         Start();
-        Tap("btn_Play");
-        Tap("btn_Solo");
-        Tap("btn_Start");
+        EnterSolo();
         p1 = GameEngine.Player_1.GetComponent<Player>();
     }
 

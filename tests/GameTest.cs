@@ -43,6 +43,27 @@ public abstract class GameTest : IDisposable
 
     protected void Start(params string[] saved) => Start(1280, 720, saved);
 
+    /// <summary>From the lobby to a Solo fight, started from the solo shop.</summary>
+    protected static void EnterSolo()
+    {
+        Tap("btn_Play");
+        Tap("btn_Solo");
+        Tap("btn_Start");
+    }
+
+    /// <summary>From the lobby to a PVP match, both sides ready with no items; the creature is sent off the board.</summary>
+    protected static void EnterPVP()
+    {
+        Tap("btn_Play");
+        Tap("btn_PVP");
+        for (int i = 0; i < 2; i++)
+        {
+            Tap("Player_1_Panel/btn_Ready_Player_1");
+            Tap("Player_2_Panel/btn_Ready_Player_2");
+        }
+        GameEngine.Creature.SetActive(false);
+    }
+
     protected static string Tap(string path)
     {
         string screen = Game.Command("tap " + path);

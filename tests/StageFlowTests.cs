@@ -10,9 +10,7 @@ public class StageFlowTests : GameTest
     void SoloFight(params string[] saved)
     {
         Start(saved);
-        Tap("btn_Play");
-        Tap("btn_Solo");
-        Tap("btn_Start");
+        EnterSolo();
         p1 = GameEngine.Player_1.GetComponent<Player>();
         enemy = GameEngine.Enemy.GetComponent<Enemy>();
     }
@@ -205,14 +203,7 @@ public class StageFlowTests : GameTest
     {
         Start("TotalKill=20", "HighScore=3");
         Tap("TierUp_Panel/btn_Close");
-        Tap("btn_Play");
-        Tap("btn_PVP");
-        for (int i = 0; i < 2; i++)
-        {
-            Tap("btn_Ready_Player_1");
-            Tap("btn_Ready_Player_2");
-        }
-        GameEngine.Creature.SetActive(false);
+        EnterPVP();
         GameEngine.Player_2.GetComponent<Player>().CurrentHP = 1;
         Tap("Player_1_Q_Skill");
         Wait(0.3f);
