@@ -346,7 +346,8 @@ namespace UnityEngine
             int i = routines.IndexOf(r);
             if (wait > 0) { routines[i] = (r.name, r.routine, wait); return; }
             routines.RemoveAt(i);
-            if (!r.routine.MoveNext() || destroyed) return;
+            try { if (!r.routine.MoveNext() || destroyed) return; }
+            catch (Exception e) { Host.Log(e, this, r.name ?? r.routine.GetType().Name.Trim('<').Split('>')[0]); return; }
             var next = (r.name, r.routine, r.routine.Current is WaitForSeconds w ? w.seconds : 0f);
             if (!gameObject.activeInHierarchy) return;
             routines.Insert(Math.Min(i, routines.Count), next);
@@ -473,8 +474,12 @@ namespace UnityEngine
                 methods[key] = m;
             }
             try { return m?.Invoke(mb, args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e) { Log(e.InnerException, mb, name); return null; }
         }
+
+        /// <summary>As Unity does with a script's exception in a message method or a coroutine: one console line, and the frame goes on.</summary>
+        internal static void Log(Exception e, MonoBehaviour mb, string method) =>
+            Console.WriteLine(e.GetType().Name + ": " + e.Message + " (" + mb.GetType().Name + "." + method + ")");
 
         static List<MonoBehaviour> Live() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 

@@ -79,9 +79,11 @@ public abstract class GameTest : IDisposable
 
     protected int Saved(string key) => PlayerPrefs.GetInt(key, -1);
 
+    /// <summary>Fails the test if a script threw: the engine stand-in prints the exception as one line and goes on.</summary>
     public void Dispose()
     {
         Console.SetOut(console);
         File.Delete(prefs);
+        Assert.DoesNotMatch(@"(?m)^\w+Exception: .* \(\w+\.\w+\)$", printed.ToString());
     }
 }
