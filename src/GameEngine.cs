@@ -760,6 +760,24 @@ public class GameEngine : MonoBehaviour
         // again.
         bRestart = true;
 
+        if (Mode == GameMode.Solo)
+        {
+            if (PlayerData.TearStack < 2000)
+            {
+                PlayerData.TearStack += QStack;
+
+                if (PlayerData.TearStack >= 2000)
+                    PlayerData.TearStack = 2000;
+
+                PlayerPrefs.SetInt("TearStack", PlayerData.TearStack);
+            }
+
+            // A restart pays out gold for the lost run. It runs before the reload, because Start
+            // resets StageLevel, QStack and PlayTime.
+            PlayerData.Gold += 10 + (StageLevel * 3) + (int)(PlayTime * 0.5f);
+            PlayerPrefs.SetInt("Gold", PlayerData.Gold);
+        }
+
         Global.AD.InterstitialShow();
         SceneManager.LoadScene("GameScene");
     }
@@ -774,21 +792,6 @@ public class GameEngine : MonoBehaviour
             if (Mode == GameMode.Solo)
             {
                 SoloGameStart();
-
-                if (PlayerData.TearStack < 2000)
-                {
-                    PlayerData.TearStack += QStack;
-
-                    if (PlayerData.TearStack >= 2000)
-                        PlayerData.TearStack = 2000;
-
-                    PlayerPrefs.SetInt("TearStack", PlayerData.TearStack);
-                }
-
-                // A restart pays out gold for the lost run. It uses StageLevel as set by
-                // SoloGameStart and PlayTime, which Start set to 0.
-                PlayerData.Gold += 10 + (StageLevel * 3) + (int)(PlayTime * 0.5f);
-                PlayerPrefs.SetInt("Gold", PlayerData.Gold);
             }
 
             else if (Mode == GameMode.PVP)

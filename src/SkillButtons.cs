@@ -26,25 +26,25 @@ public class SkillButtons : MonoBehaviour
             switch (gameObject.name)
             {
                 case "Player_1_Q_Skill":
-                    if (Player_1.Q_SkillAvailable)
+                    if (Player_1 != null && Player_1.Q_SkillAvailable)
                     {
                         Player_1.Q_Skill();
                     }
                     break;
                 case "Player_1_E_Skill":
-                    if (Player_1.E_SkillAvailable)
+                    if (Player_1 != null && Player_1.E_SkillAvailable)
                     {
                         Player_1.E_Skill();
                     }
                     break;
                 case "Player_2_Q_Skill":
-                    if (Player_2.Q_SkillAvailable)
+                    if (Player_2 != null && Player_2.Q_SkillAvailable)
                     {
                         Player_2.Q_Skill();
                     }
                     break;
                 case "Player_2_E_Skill":
-                    if (Player_2.E_SkillAvailable)
+                    if (Player_2 != null && Player_2.E_SkillAvailable)
                     {
                         Player_2.E_Skill();
                     }

@@ -70,13 +70,16 @@ public class StageFlowTests : GameTest
         Assert.Equal((100, 100), (enemy.CurrentHP, p1.CurrentHP));
         Assert.True(enemy.gameObject.activeSelf && p1.gameObject.activeSelf && GameEngine.bGameStart);
 
+        Tap("Player_1_Q_Skill");
         LoseFight();
+        GameEngine.StageLevel = 3;
+        int lostRunGold = 10 + 9 + (int)(GameEngine.PlayTime * 0.5f);
         Tap("Defeat_Panel/btn_Restart");
         Wait(0.1f);
         Assert.Contains("AD: show interstitial", printed.ToString());
         Assert.NotNull(Find("BuyPanel_Solo"));
         Assert.Equal(GameEngine.GameMode.Solo, GameEngine.Mode);
-        Assert.Equal(13, PlayerData.Gold);
+        Assert.Equal((lostRunGold, 1), (PlayerData.Gold, Saved("TearStack")));
 
         Tap("btn_Start");
         p1 = GameEngine.Player_1.GetComponent<Player>();
