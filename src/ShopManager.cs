@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,8 +18,6 @@ public class ShopManager : MonoBehaviour
     public GameObject selectedeButton;                       //선택한 버튼
 
     public int skinNum;
-
-    static Dictionary<string, int> su;
 
     void OnEnable()
     {
