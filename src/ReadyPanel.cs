@@ -86,7 +86,7 @@ public class ReadyPanel : MonoBehaviour
         SetLanguage();                                   //언어 적용
         // The buy button is looked up from the price label's parent, so that hierarchy must be
         // kept.
-        buy_button = txt_Price.transform.parent.GetComponent<UIButton>(); ;            //구매버튼
+        buy_button = txt_Price.transform.parent.GetComponent<UIButton>();              //구매버튼
     }
 
     void SetLanguage()                                  //언어 적용
@@ -432,7 +432,7 @@ public class ReadyPanel : MonoBehaviour
             GameEngine.Player_1.GetComponent<Player>().StartSetting();
             GameEngine.Player_2.GetComponent<Player>().StartSetting();  
         }
-        else if (GameEngine.Mode == 0)
+        else if (GameEngine.Mode == GameEngine.GameMode.Solo)
         {
             GameEngine.Player_1.GetComponent<Player>().StartSetting();
             GameEngine.Enemy.GetComponent<Enemy>().StartSetting();
