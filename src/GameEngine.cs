@@ -240,7 +240,7 @@ public class GameEngine : MonoBehaviour
         // When TotalDead is 0, this float division gives Infinity or NaN. The next statement
         // replaces that result with the kill count. Example: 1344 kills and 92 deaths give about
         // 14.6.
-        float score=(float)PlayerData.TotalKill / (float)PlayerData.TotalDead;
+        float score=(float)PlayerData.TotalKill / PlayerData.TotalDead;
 
         if (PlayerData.TotalDead == 0)
             score = PlayerData.TotalKill;

@@ -40,7 +40,7 @@ public class ScalableCamera : MonoBehaviour
 
     void Scailing()
     {
-        aspectRatio = (float)Screen.width / (float)Screen.height;
+        aspectRatio = (float)Screen.width / Screen.height;
         // For a 1280x720 design with size 5 on a 4:3 screen, 5 / 1.333 * 1.778 is about 6.67.
         differSize = currentSize / aspectRatio;
         resultSize = differSize * baseRatio;
