@@ -39,11 +39,7 @@ public class PreLoad : MonoBehaviour
 
         while (!async.isDone)
         {
-            // The percentage is computed each frame but not displayed here; loop ends when the
-            // scene has finished loading.
-            float progress = async.progress * 100;
-            int pRounded = Mathf.RoundToInt(progress);
-
+            // The loop ends when the scene has finished loading.
             yield return true;
         }
     }

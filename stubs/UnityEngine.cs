@@ -36,7 +36,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static int Min(int a, int b) => Math.Min(a, b);
         public static float Abs(float f) => Math.Abs(f);
         public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
@@ -397,7 +396,6 @@ namespace UnityEngine
     {
         public int priority;
         public bool isDone;
-        public float progress;
     }
 
     public static class Application
@@ -497,7 +495,6 @@ namespace UnityEngine
             {
                 string scene = pendingScene;
                 pendingScene = null;
-                pending.progress = 1;
                 pending.isDone = true;
                 LoadScene(scene);
             }
